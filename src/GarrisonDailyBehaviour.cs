@@ -53,6 +53,11 @@ namespace ImprovedGarrisons
             {
                 this.spawnLogic.TryRecruitAllPrisoners();
             }
+
+            foreach (Settlement settlement in GarrisonSettlements.All())
+            {
+                settlement.Town.FoodStocks += Settings.Instance.GetExtraDailyFoodBonus();
+            }
         }
 
         private readonly GarrisonRecruitmentLogic spawnLogic;

@@ -1,0 +1,9 @@
+namespace ImprovedGarrisons.Configuration
+{
+    /// <summary>
+    /// Saved by the game, as GarrisonSettingsSaveableTypeDefiner registers it.
+    /// </summary>
+    public class GarrisonSettings
+    {
+    }
+}
