@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.SaveSystem;
-using Upgrade = ImprovedGarrisons.Upgrade;
 using Xunit;
 
 namespace ImprovedGarrisons.Tests
