@@ -46,7 +46,7 @@ namespace ImprovedGarrisons.Parties {
 				listOfUnvisitedSettlements.Add(v.Settlement);
 			}
 			listOfUnvisitedSettlements.Add(mobileParty.HomeSettlement);
-			listOfBoundSettlements = listOfUnvisitedSettlements;
+			listOfBoundSettlements = new List<Settlement>(listOfUnvisitedSettlements);
 			_listOfPatrolSettlements = new Tuple<List<Settlement>, List<Settlement>>(listOfUnvisitedSettlements, listOfVisitedSettlements);
 		}
 		public void ThinkBehavior()
