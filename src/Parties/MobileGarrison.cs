@@ -265,17 +265,16 @@ namespace ImprovedGarrisons.Parties {
 		{
 			float range = float.MaxValue;
 			MobileParty target = null;
-			foreach (MobileParty T in Campaign.Current.MobileParties)
+			foreach (MobileParty party in Campaign.Current.MobileParties)
 			{
-				bool flag = !T.IsCaravan && !T.IsVillager && T != mobileParty && !T.IsBandit;
-				if (flag)
+				if (!party.IsCaravan && !party.IsVillager && party != mobileParty && !party.IsBandit)
 				{
-					float distance = Campaign.Current.Models.MapDistanceModel.GetDistance(mobileParty, T);
-					bool isEnemy = T.MapFaction.IsAtWarWith(mobileParty.MapFaction);
+					float distance = Campaign.Current.Models.MapDistanceModel.GetDistance(mobileParty, party);
+					bool isEnemy = party.MapFaction.IsAtWarWith(mobileParty.MapFaction);
 					if (isEnemy && distance < range)
 					{
 						range = distance;
-						target = T;
+						target = party;
 					}
 				}
 			}
