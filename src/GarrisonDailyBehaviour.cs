@@ -1,7 +1,6 @@
 using ImprovedGarrisons.Configuration;
 using ImprovedGarrisons.Recruitment;
 using ImprovedGarrisons.Upgrade;
-using System;
 using TaleWorlds.CampaignSystem;
 
 namespace ImprovedGarrisons
@@ -22,7 +21,7 @@ namespace ImprovedGarrisons
         {
             // Non-serialized listener, so it must be re-registered on every load; nothing here is
             // saved.
-            CampaignEvents.DailyTickEvent.AddNonSerializedListener(this, new Action(this.DailyBehavior));
+            CampaignEvents.DailyTickEvent.AddNonSerializedListener(this, this.DailyBehavior);
         }
 
         /// <summary>
