@@ -37,10 +37,10 @@ namespace ImprovedGarrisons.Tests
         {
             CampaignEvents.DailyTickEvent.Invoke();
             CampaignEvents.DailyTickEvent.Invoke();
-            Assert.Equal(100, this.playerGarrison.GetElementNumber(0));
+            Assert.Equal(Settings.Instance.GetTreshold(), this.playerGarrison.GetElementNumber(0));
 
             CampaignEvents.DailyTickEvent.Invoke();
-            Assert.Equal(100, this.playerGarrison.GetElementNumber(0));
+            Assert.Equal(Settings.Instance.GetTreshold(), this.playerGarrison.GetElementNumber(0));
         }
 
         [Fact]
